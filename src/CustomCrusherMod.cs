@@ -23,8 +23,8 @@ public sealed class CustomCrusherMod : IMod
     private Harmony? m_harmony;
 
     /// <summary>
-    /// The manifest is kept so Initialize can read the mod's root directory for icon and
-    /// translation files.
+    /// The manifest is kept so RegisterPrototypes and Initialize can read the mod's root directory
+    /// for translation and icon files.
     /// </summary>
     public CustomCrusherMod(ModManifest manifest)
     {
@@ -42,15 +42,15 @@ public sealed class CustomCrusherMod : IMod
 
     void IMod.Initialize(DependencyResolver resolver, bool gameWasLoaded)
     {
-        // Translation is initialized here, ahead of RegisterPrototypes, where the machine name and
-        // description are looked up through ModTranslation.
+        // Translation is initialized at the start of RegisterPrototypes, which the host calls
+        // before this, because the machine name and description are looked up there.
         string modDirectory = this.Manifest.RootDirectoryPath;
         CustomIconPatch.Apply(m_harmony!, modDirectory);
-        ModTranslation.Initialize(modDirectory);
     }
 
     void IMod.RegisterPrototypes(ProtoRegistrator registrator)
     {
+        ModTranslation.Initialize(this.Manifest.RootDirectoryPath);
         CustomCrusherData customCrusherData = new CustomCrusherData();
         customCrusherData.RegisterData(registrator);
     }

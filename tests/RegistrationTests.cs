@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using CustomCrusher;
 using Mafi;
@@ -17,7 +16,7 @@ public class RegistrationTests
     public void RegisteringPrototypesAddsTheLargeCrusherWithItsTwelveRecipes()
     {
         var protosDb = new ProtosDb();
-        IMod mod = new CustomCrusherMod(new ModManifest(AppContext.BaseDirectory));
+        IMod mod = new CustomCrusherMod(new ModManifest(TestMod.Directory));
         mod.RegisterPrototypes(new ProtoRegistrator(protosDb));
 
         MachineProto machine = protosDb.Get<MachineProto>("CustomCrusherLarge");

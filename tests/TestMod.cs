@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -12,8 +13,27 @@ namespace CustomCrusher.Tests;
 /// </summary>
 internal static class TestMod
 {
-    public static readonly string Directory = CreateDirectory(
-        ("translations/en.json", """{ "大型粉碎机": "Large Crusher", "{0} t of {1}": "{0} t {1}", "{0} crushed": "{0} {1} crushed" }"""));
+    public static readonly string Directory = CreateModDirectory();
+
+    private static string CreateModDirectory()
+    {
+        string directory = CreateDirectory(
+            ("translations/en.json", """{ "大型粉碎机": "Large Crusher", "{0} t of {1}": "{0} t {1}", "{0} crushed": "{0} {1} crushed" }"""));
+        System.IO.Directory.CreateDirectory(Path.Combine(directory, "Assets"));
+        File.WriteAllBytes(Path.Combine(directory, "Assets", "CustomCrusher.png"), PngHeader(3, 5));
+        return directory;
+    }
+
+    /// <summary>
+    /// The PNG signature and IHDR chunk of an image of the given size: all that gives a texture its size.
+    /// </summary>
+    private static byte[] PngHeader(int width, int height)
+    {
+        byte[] png = [0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52, 0, 0, 0, 0, 0, 0, 0, 0, 8, 6, 0, 0, 0];
+        BinaryPrimitives.WriteInt32BigEndian(png.AsSpan(16), width);
+        BinaryPrimitives.WriteInt32BigEndian(png.AsSpan(20), height);
+        return png;
+    }
 
     public static string CreateDirectory(params (string Path, string Text)[] files)
     {

@@ -19,7 +19,7 @@ public class TranslationTests
     }
 
     [Fact]
-    public void WithoutTranslationFilesTheKeyIsTheNameAndAWarningIsLogged()
+    public void AnEmptyModFolderLogsWarningsNamesTheMachineByItsKeyAndServesNoIcon()
     {
         string modDirectory = TestMod.CreateDirectory();
 
@@ -27,6 +27,8 @@ public class TranslationTests
 
         Assert.Contains("Warning: [CustomCrusher] Translation file not found: ", output);
         Assert.Contains("Name: 大型粉碎机\n", output);
+        Assert.Contains("Warning: [CustomCrusher] Assets folder not found at ", output);
+        Assert.Contains("Icon sprite: not found\n", output);
     }
 
     [Fact]

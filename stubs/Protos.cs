@@ -350,14 +350,7 @@ namespace Mafi.Core.Entities.Animations
 {
     public readonly struct AnimationParams
     {
-        public bool IsLoop { get; }
-
-        private AnimationParams(bool isLoop)
-        {
-            IsLoop = isLoop;
-        }
-
-        public static AnimationParams Loop() => new AnimationParams(true);
+        public static AnimationParams Loop() => default;
     }
 }
 

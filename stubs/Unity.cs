@@ -50,15 +50,11 @@ namespace UnityEngine
 
     public readonly struct Rect
     {
-        public readonly float x;
-        public readonly float y;
         public readonly float width;
         public readonly float height;
 
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
             this.width = width;
             this.height = height;
         }
@@ -66,13 +62,8 @@ namespace UnityEngine
 
     public readonly struct Vector2
     {
-        public readonly float x;
-        public readonly float y;
-
         public Vector2(float x, float y)
         {
-            this.x = x;
-            this.y = y;
         }
     }
 

@@ -111,10 +111,7 @@ namespace CustomCrusher
 
         private static string Unescape(string s)
         {
-            return s.Replace("\\\"", "\"")
-                    .Replace("\\\\", "\\")
-                    .Replace("\\n", "\n")
-                    .Replace("\\t", "\t");
+            return Regex.Unescape(s);
         }
 
         private static void AddRange(

@@ -145,10 +145,10 @@ namespace CustomCrusher
             // Fallback for callers whose path casing differs from the file name, for example
             // "customcrusher/icon.png".
             string pathLower = spriteAssetPath.ToLowerInvariant();
-            if (s_sprites.TryGetValue(pathLower, out var sprite2)
-                && sprite2 != null)
+            if (s_sprites.TryGetValue(pathLower, out var spriteLower)
+                && spriteLower != null)
             {
-                __result = sprite2;
+                __result = spriteLower;
                 return false;
             }
 
@@ -171,10 +171,10 @@ namespace CustomCrusher
             }
 
             string pathLower = textureAssetPath.ToLowerInvariant();
-            if (s_textures.TryGetValue(pathLower, out var tex2)
-                && tex2 != null)
+            if (s_textures.TryGetValue(pathLower, out var texLower)
+                && texLower != null)
             {
-                __result = tex2;
+                __result = texLower;
                 return false;
             }
 

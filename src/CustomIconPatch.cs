@@ -17,8 +17,7 @@ namespace CustomCrusher
             = new Dictionary<string, Texture2D>();
         private static bool s_injected = false;
         /// <summary>
-        /// Nothing in the shown code ever sets this, so the sprite prefix never skips its lookup on
-        /// its account.
+        /// Nothing ever sets this, so the sprite prefix never skips its lookup on its account.
         /// </summary>
         private static bool s_redirecting = false;
         public const string MOD_ICON_PREFIX = "CustomCrusher/";
